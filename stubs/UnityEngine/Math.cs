@@ -165,6 +165,10 @@ namespace UnityEngine {
 	public static class Random {
 		static System.Random rng = new System.Random ();
 
+		public static void InitState (int seed) {
+			rng = new System.Random (seed);
+		}
+
 		public static float value => Range (0f, 1f);
 		public static int Range (int min, int max) => max > min ? rng.Next (min, max) : min;
 		public static float Range (float min, float max) => min + (max - min) * (float)(rng.Next (0, (1 << 24) + 1) / (double)(1 << 24));
