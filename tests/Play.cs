@@ -32,7 +32,7 @@ static class Play {
 		GameObject e = null;
 		for (int i = 0; i < 500 && e == null; i++) {
 			Run ("wait 0.02");
-			e = Engine.objects.FirstOrDefault (o => o.name == "enemy(Clone)" && o.transform.position.z > 60);
+			e = Engine.objects.FirstOrDefault (o => o.name == "enemy(Clone)" && o.transform.position.z > 60 && Mathf.Abs (o.transform.position.x) < 30);
 		}
 		return e;
 	}
