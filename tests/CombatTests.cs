@@ -99,12 +99,7 @@ public class CombatTests {
 	public void MinibossSweepsDropsMinesAndLeaves () {
 		Play.Begin ();
 		var ship = Play.Armour ();
-		Play.Until ("WARNING!");
-		GameObject boss = null;
-		for (int i = 0; i < 200 && boss == null; i++) {
-			boss = GameObject.Find ("miniboss(Clone)");
-			Play.Run ("wait 0.02");
-		}
+		var boss = Play.Miniboss ();
 		float left = 0, right = 0;
 		int hp = ship.CurrentHp, score = Play.Game.statScore;
 		while (boss != null) {
@@ -132,12 +127,7 @@ public class CombatTests {
 		Play.Begin ();
 		Play.Armour ();
 		Play.Run ("hold Fire2", "wait 0.02", "release Fire2");
-		Play.Until ("WARNING!");
-		GameObject boss = null;
-		for (int i = 0; i < 200 && boss == null; i++) {
-			boss = GameObject.Find ("miniboss(Clone)");
-			Play.Run ("wait 0.02");
-		}
+		var boss = Play.Miniboss ();
 		int score = Play.Game.statScore;
 		Play.Run ("hold Fire1");
 		for (int i = 0; i < 400 && boss != null; i++) {

@@ -37,6 +37,17 @@ static class Play {
 		return e;
 	}
 
+	//After WARNING!, the miniboss that comes in
+	public static GameObject Miniboss () {
+		Until ("WARNING!");
+		GameObject boss = null;
+		for (int i = 0; i < 200 && boss == null; i++) {
+			boss = GameObject.Find ("miniboss(Clone)");
+			Run ("wait 0.02");
+		}
+		return boss;
+	}
+
 	//For jobs that run past the ship's death: it takes the hits, with HP to spare
 	public static health Armour () {
 		var h = GameObject.Find ("player(Clone)").GetComponent<health> ();

@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public static implicit operator Vector2 (Vector3 v) => new Vector2 (v.x, v.y);
 		public override bool Equals (object o) => o is Vector2 v && v == this;
 		public override int GetHashCode () => HashCode.Combine (x, y);
-		public override string ToString () => $"({x:0.00}, {y:0.00})";
 
 		public static Vector2 Lerp (Vector2 a, Vector2 b, float t) => new Vector2 (Mathf.Lerp (a.x, b.x, t), Mathf.Lerp (a.y, b.y, t));
 	}

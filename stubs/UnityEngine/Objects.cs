@@ -84,12 +84,10 @@ namespace UnityEngine {
 		internal List<Component> comps = new List<Component> ();
 		bool active = true;
 
+		//Of the components, the start asks only for a RectTransform, which a UI object has for its transform
 		public GameObject (string name = "New Game Object", params Type[] components) {
 			this.name = name;
 			transform = (Transform)Join (components.Contains (typeof (RectTransform)) ? new RectTransform () : new Transform ());
-			foreach (var t in components.Where (t => t != typeof (RectTransform))) {
-				Join ((Component)Activator.CreateInstance (t));
-			}
 			Engine.objects.Add (this);
 		}
 
