@@ -78,11 +78,13 @@ namespace UnityEngine {
 		//Each pair of boxes that begin to overlap, unless their layers are set apart, gets OnCollisionEnter on both sides
 		internal static void Step () {
 			var boxes = Boxes ();
+			var lo = boxes.Select (c => c.min).ToArray ();
+			var hi = boxes.Select (c => c.max).ToArray ();
 			var now = new HashSet<(BoxCollider, BoxCollider)> ();
 			for (int i = 0; i < boxes.Count; i++) {
 				for (int j = i + 1; j < boxes.Count; j++) {
 					BoxCollider a = boxes [i], b = boxes [j];
-					if (ignore [a.gameObject.layer, b.gameObject.layer] || a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) {
+					if (ignore [a.gameObject.layer, b.gameObject.layer] || lo [i].x > hi [j].x || lo [j].x > hi [i].x || lo [i].y > hi [j].y || lo [j].y > hi [i].y || lo [i].z > hi [j].z || lo [j].z > hi [i].z) {
 						continue;
 					}
 					now.Add ((a, b));
