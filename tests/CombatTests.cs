@@ -59,6 +59,14 @@ public class CombatTests {
 		}
 		Assert.Equal ("MAX", Play.Hud.txtLock.text);
 		Assert.Equal (4, locks.Distinct ().Count ());
+		//a slot cleared on fly-by, while a later one holds, takes the next lock
+		for (int i = 0; i < 500 && (locks [0] != null || locks [3] == null); i++) {
+			Play.Run ("mouse 0 0", "wait 0.02");
+		}
+		for (int n = 0; n < 200 && locks [0] == null; n++) {
+			Play.Aim (Engine.objects.FirstOrDefault (o => o.name == "enemy(Clone)" && o.transform.position.z > 30 && !locks.Contains (o.transform)) ?? first);
+		}
+		Assert.True (locks [0] != null);
 	}
 
 	[Fact]

@@ -77,7 +77,7 @@ public class controls : MonoBehaviour {
 
 					if (isOk) {
 						if (timeTarg == 0f) {
-							targLock [targTot] = targ;
+							targLock [System.Array.FindIndex (targLock, t => t == null)] = targ;
 							timeTarg = timeTargMax;
 						} else {
 							timeTarg = Timer (timeTarg);
