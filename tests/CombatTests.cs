@@ -53,9 +53,9 @@ public class CombatTests {
 		Assert.Contains (Engine.objects, o => o.name == "explosion(Clone)");
 		Assert.Equal ("100", Play.Hud.txtScore.text);
 		Play.Run ("release Fire1");
+		void AimAtUnlocked () => Play.Aim (Engine.objects.FirstOrDefault (o => o.name == "enemy(Clone)" && o.transform.position.z > 30 && !locks.Contains (o.transform)) ?? first);
 		for (int n = 0; n < 200 && Play.Hud.txtLock.text != "MAX"; n++) {
-			var next = Engine.objects.FirstOrDefault (o => o.name == "enemy(Clone)" && o.transform.position.z > 30 && !locks.Contains (o.transform));
-			Play.Aim (next ?? first);
+			AimAtUnlocked ();
 		}
 		Assert.Equal ("MAX", Play.Hud.txtLock.text);
 		Assert.Equal (4, locks.Distinct ().Count ());
@@ -64,7 +64,7 @@ public class CombatTests {
 			Play.Run ("mouse 0 0", "wait 0.02");
 		}
 		for (int n = 0; n < 200 && locks [0] == null; n++) {
-			Play.Aim (Engine.objects.FirstOrDefault (o => o.name == "enemy(Clone)" && o.transform.position.z > 30 && !locks.Contains (o.transform)) ?? first);
+			AimAtUnlocked ();
 		}
 		Assert.True (locks [0] != null);
 	}
