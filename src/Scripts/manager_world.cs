@@ -53,10 +53,9 @@ public class manager_world : MonoBehaviour {
 		ht = htNew;
 
 		for (int i = 0; i < tile.Length; i++) {
-			float o = (float)GridSize * landMax;
-			tileSize = (float)GridSize * landMax;
-			tile[i] = Instantiate (gobTile) as GameObject;
-			tile[i].transform.position = new Vector3 (o * -4, -landMax * 1.5f, tileSize * 0.5f + i * tileSize);
+			tileSize = GridSize * landMax;
+			tile[i] = Instantiate (gobTile);
+			tile[i].transform.position = new Vector3 (tileSize * -4, -landMax * 1.5f, tileSize * 0.5f + i * tileSize);
 			posLast = tile [i].transform.position;
 
 			//Generate Land objects
@@ -201,20 +200,20 @@ public class manager_world : MonoBehaviour {
 		posLast = new Vector3 (0, 0, 0);
 		worldPos += new Vector3 (0, 0, tMove.z);
 
-		int land = -1;
+		int wrapped = -1;
 		for (int i = 0; i < tile.Length; i++) {
 			Vector3 tPos = tile [i].transform.position - tMove;
-			tile [i].transform.position = new Vector3 (tPos.x, tPos.y, tPos.z);
+			tile [i].transform.position = tPos;
 
 			if (tPos.z < -tileSize) {
-				tile [i].transform.position += new Vector3 (0, 0, tileSize * (float)tile.Length);
-				land = i;
+				tile [i].transform.position += new Vector3 (0, 0, tileSize * tile.Length);
+				wrapped = i;
 			}
 
 		}
 
-		if (land > -1) {
-			InitLand (land, tile [land].transform);
+		if (wrapped > -1) {
+			InitLand (wrapped, tile [wrapped].transform);
 		}
 	}
 }
