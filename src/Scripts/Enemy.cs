@@ -50,12 +50,12 @@ public class Enemy : MonoBehaviour {
 			}
 
 			//Move along path
-			Vector3 p1 = MovePath (pathTime);
-			Vector3 p0 = MovePath (pathTime + 0.01f);
-			transform.localPosition = p0;
-			Vector3 rot1 = transform.position;
-			transform.localPosition = p1;
-			transform.LookAt (rot1);
+			Vector3 pos = MovePath (pathTime);
+			Vector3 ahead = MovePath (pathTime + 0.01f);
+			transform.localPosition = ahead;
+			Vector3 aheadWorld = transform.position;
+			transform.localPosition = pos;
+			transform.LookAt (aheadWorld);
 			transform.Rotate (0, 0, pathPos [2].x * -0.9f * Mathf.Sign(pathPos[2].z));
 
 			//Attack once past attack range
@@ -93,7 +93,7 @@ public class Enemy : MonoBehaviour {
 		} else if (posInit.z < 10) {
 			pathPos [0] = new Vector3 (posInit.x * -1, posInit.y, posInit.z);
 			pathPos [1] = new Vector3 (pathPos [0].x * -3, pathPos [0].y * -1, 25);
-			pathPos[2] = new Vector3(Mathf.Sign(posInit.x) * -90, (float)Random.Range(20,40), 50);
+			pathPos[2] = new Vector3(Mathf.Sign(posInit.x) * -90, Random.Range(20,40), 50);
 			animActive = EaseInOut;
 			pathSpd = 0.6f;
 			canAttack = false;
@@ -110,7 +110,7 @@ public class Enemy : MonoBehaviour {
 		if (Random.value < aggro) {
 			if (Player != null) {
 				float s = 1f;
-				Vector3 rand = new Vector3 (Random.Range (-s, s), Random.Range (-s, s), 0) * 1.0f;
+				Vector3 rand = new Vector3 (Random.Range (-s, s), Random.Range (-s, s), 0);
 
 				//Fire from each launcher at target pos
 				for (int i = 0; i < locFire.Length; i++) {
