@@ -201,30 +201,30 @@ public class manager_game : MonoBehaviour {
 					//0 = center, 1 = side
 					var r = Random.value;
 
-					var now = 0;
+					var kind = 0;
 					if (r > 0.5f) {
-						now = 1;
+						kind = 1;
 					}
 
 					var n = 0;
-					var rar = 0;
+					var runLength = 0;
 					for (var i = 0; i < 8; i++) {
 
-						if (now == 0) {
-							rar = Random.Range (2, 4);
+						if (kind == 0) {
+							runLength = Random.Range (2, 4);
 						} else {
-							rar = Random.Range (1, 3);
+							runLength = Random.Range (1, 3);
 						}
 
-						for (var j = 0; j < rar; j++) {
-							groupId [n] = now;
+						for (var j = 0; j < runLength; j++) {
+							groupId [n] = kind;
 							n++;
 						}
 
-						if (now == 0) {
-							now = 1;
+						if (kind == 0) {
+							kind = 1;
 						} else {
-							now = 0;
+							kind = 0;
 						}
 
 						if (n > groupId.Length) {
@@ -339,25 +339,23 @@ public class manager_game : MonoBehaviour {
 
 	public void InitSpawn() {
 
-		var id = 1;
+		var pos = new Vector2 (0f, 0f);
 
-		var x = new Vector2 (0f, 0f);
+		var posZ = 80f;
 
-		var zr = 80f;
-
-		id = groupId [groupActive];
+		var id = groupId [groupActive];
 
 		//centered
 		if (id == 0) {
 			pattern = new Vector3[Random.Range (3, 6)];
 
-			x = new Vector2 (Random.Range (-60f, 20f), Random.Range (6f, 30f));
+			pos = new Vector2 (Random.Range (-60f, 20f), Random.Range (6f, 30f));
 
 			//spawn positions
 			for (var i = 0; i < pattern.Length; i++) {
-				pattern [i] = new Vector3 (x [0], x [1], zr);
+				pattern [i] = new Vector3 (pos [0], pos [1], posZ);
 
-				x += new Vector2 (Mathf.RoundToInt (Random.Range (10, 20)), 0f);
+				pos += new Vector2 (Random.Range (10, 20), 0f);
 			}
 
 			timerSpawnMax = 0.1f;
@@ -365,22 +363,22 @@ public class manager_game : MonoBehaviour {
 		//sides
 		} else if (id == 1) {
 			pattern = new Vector3[Random.Range (5, 6)];
-			x = new Vector2 (sideStart * 10f, Random.Range (-2f, 6f));
-			zr = 0f;
+			pos = new Vector2 (sideStart * 10f, Random.Range (-2f, 6f));
+			posZ = 0f;
 
 			//spawn positions
 			for (var i = 0; i < pattern.Length; i++) {
-				pattern [i] = new Vector3 (x [0], x [1], zr);
+				pattern [i] = new Vector3 (pos [0], pos [1], posZ);
 
-				var dx = Random.value;
+				var roll = Random.value;
 
 				//change xpos sign
-				if (dx > 0.6f) {
-					x [0] = x [0] * -1f;
+				if (roll > 0.6f) {
+					pos [0] = pos [0] * -1f;
 
 					//change ypos sign
-					if (dx > 0.8f) {
-						x [1] = x [1] * -1f;
+					if (roll > 0.8f) {
+						pos [1] = pos [1] * -1f;
 					}
 				}
 			}
