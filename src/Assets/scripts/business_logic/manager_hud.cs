@@ -53,22 +53,22 @@ public class manager_hud : MonoBehaviour {
 		fader.color = new Color (0f, 0f, 0f, fade);
 	}
 		
-	public void Aim(Vector3 targ) {
+	public void Aim(Vector3 offset) {
 		if (isPause) {
 			return;
 		}
 
-		reticule.GetComponent<RectTransform> ().anchoredPosition = new Vector3(960f * targ.x, 540f * targ.y, 0f);
+		reticule.GetComponent<RectTransform> ().anchoredPosition = new Vector3(960f * offset.x, 540f * offset.y, 0f);
 
-		var now = 0;
+		var locked = 0;
 		for (int i = 0; i < targLock.Length; i++) {
 			if (targLock [i].gameObject.activeSelf) {
-				now++;
+				locked++;
 			}
 		}
 
-		if (now < targLock.Length) {
-			txtLock.text = now.ToString ();
+		if (locked < targLock.Length) {
+			txtLock.text = locked.ToString ();
 		} else {
 			txtLock.text = "MAX";
 		}
@@ -111,7 +111,7 @@ public class manager_hud : MonoBehaviour {
 
 	}
 
-	public void ShowPlayerHealth(int hp, int targ) {
+	public void ShowPlayerHealth(int hp, int lockMax) {
 		txtHp.text = "HP: " + hp.ToString ();
 	}
 
@@ -148,8 +148,7 @@ public class manager_hud : MonoBehaviour {
 		menuCombat.SetActive (false);
 		menuGameOver.SetActive (true);
 
-		var tmpArr = new string[]{ "GAME OVER", val.ToString () };
-		menuGameOver.GetComponent<Menu> ().UpdateData (tmpArr);
+		menuGameOver.GetComponent<Menu> ().UpdateData (new string[]{ "GAME OVER", val.ToString () });
 
 		fadeTarg = 1.1f;
 	}
@@ -161,8 +160,7 @@ public class manager_hud : MonoBehaviour {
 		menuCombat.SetActive (false);
 		menuGameOver.SetActive (true);
 
-		var tmpArr = new string[]{ "COMPLETE", val.ToString () };
-		menuGameOver.GetComponent<Menu> ().UpdateData (tmpArr);
+		menuGameOver.GetComponent<Menu> ().UpdateData (new string[]{ "COMPLETE", val.ToString () });
 
 		fadeTarg = 1.1f;
 	}
