@@ -50,10 +50,10 @@ public class controls : MonoBehaviour {
 		}
 
 		var cursor_position = Input.mousePosition;
-		var screen_center = cursor_position - new Vector3 (Screen.width / 2, Screen.height / 2, 0);
+		var cursor_offset = cursor_position - new Vector3 (Screen.width / 2, Screen.height / 2, 0);
 
 		var dz = 1f;
-		MouseOffset = new Vector3 (Mathf.Clamp (screen_center.x / (Screen.width / 2), -dz, dz), Mathf.Clamp (screen_center.y / (Screen.height / 2), -dz, dz), 0f);
+		MouseOffset = new Vector3 (Mathf.Clamp (cursor_offset.x / (Screen.width / 2), -dz, dz), Mathf.Clamp (cursor_offset.y / (Screen.height / 2), -dz, dz), 0f);
 
 		//target lock
 		RaycastHit cast;
