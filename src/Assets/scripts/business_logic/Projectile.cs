@@ -70,9 +70,9 @@ public class Projectile : MonoBehaviour {
 		Destroy (gameObject);
 	}
 
-	public void Init(bool p, Transform t, Vector3 dest, float skill) {
+	public void Init(bool fromPlayer, Transform t, Vector3 dest, float skill) {
 
-		if (p) {
+		if (fromPlayer) {
 			gameObject.layer = 8;
 		} else {
 			gameObject.layer = 9;
