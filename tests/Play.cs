@@ -48,7 +48,7 @@ static class Play {
 		return boss;
 	}
 
-	//For jobs that run past the ship's death: it takes the hits, with HP to spare
+	//For tests that run past the ship's death: it takes the hits, with HP to spare
 	public static health Armour () {
 		var h = GameObject.Find ("player(Clone)").GetComponent<health> ();
 		h.CurrentHp = 1000;
